@@ -182,6 +182,7 @@ public class GameController : MonoBehaviour
         priceArmor[1] = 500;
         priceArmor[2] = 800;
 
+        BattleBtnZakup.onClick.AddListener(BattleBtn);
         // Opens the shop at once; playerParam is still null here, so the game is near-frozen and
         // money is just startMoney.
         OpenStartPanel(true);
@@ -233,6 +234,7 @@ public class GameController : MonoBehaviour
 
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
+        leaderboardPanel.GetComponent<ScorePanel>().LeaderboardRefresh();
         // Only first place counts as a win; every other finish gets the smaller reward.
         if (playerParam.finishPos == 1) {
             moneyForGame = 100;

@@ -154,8 +154,8 @@ public class MachineParametrs : MonoBehaviour
             _weapon.rocketPoint_2 = _weapon.bulletPoints[5];
 
 
-            _weapon.rocketEffect_1 = _weapon.bulletPoints[4].GetComponentInChildren<ParticleSystem>();
-            _weapon.rocketEffect_2 = _weapon.bulletPoints[5].GetComponentInChildren<ParticleSystem>();
+            _weapon.rocketEffect_1 = _weapon.bulletPoints[4].GetComponentInChildren<ParticleSystem>(true);
+            _weapon.rocketEffect_2 = _weapon.bulletPoints[5].GetComponentInChildren<ParticleSystem>(true);
         }
         else if (_weapon.rocketGunType == RocketGunType.rocketgun_2)
         {
@@ -165,8 +165,8 @@ public class MachineParametrs : MonoBehaviour
             _weapon.rocketPoint_2 = _weapon.bulletPoints[7];
 
 
-            _weapon.rocketEffect_1 = _weapon.bulletPoints[6].GetComponentInChildren<ParticleSystem>();
-            _weapon.rocketEffect_2 = _weapon.bulletPoints[7].GetComponentInChildren<ParticleSystem>();
+            _weapon.rocketEffect_1 = _weapon.bulletPoints[6].GetComponentInChildren<ParticleSystem>(true);
+            _weapon.rocketEffect_2 = _weapon.bulletPoints[7].GetComponentInChildren<ParticleSystem>(true);
         }
     }
 

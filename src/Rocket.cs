@@ -185,7 +185,7 @@ public class Rocket : MonoBehaviour
                 {
                     // An armour type not listed here keeps the Damage value from the last hit or
                     // the inspector.
-                    if (targetCar._armor.armT == ArmorType.empty)
+                    if (targetCar._armor.armT == ArmorType.none)
                     {
                         Damage = damage_0;
                     }

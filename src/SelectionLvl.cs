@@ -37,6 +37,6 @@ public class SelectionLvl : MonoBehaviour {
 
     public void LoadLevel(string LvlName)
     {
-    
+        CustomLevelLoader.LoadLevel(LvlName);
     }
 }

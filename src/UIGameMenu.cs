@@ -57,6 +57,12 @@ public class UIGameMenu : MonoBehaviour
         TemplatePanel.SetActive(!CustomUI);
     }
 
+    void Update()
+    {
+        CheckEscape();
+        UpdateForcePause();
+    }
+
     void OnDestroy()
     {
         Unsubscribe();
@@ -252,7 +258,8 @@ public class UIGameMenu : MonoBehaviour
         Pause,
         Win,
         Loss,
-        Loading
+        Loading,
+        Menu
     }
 
     [Space(5)]

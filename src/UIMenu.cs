@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using SellaTec.Common.Unity.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = System.Object;
@@ -246,7 +245,7 @@ public class UIMenu : MonoBehaviour
     //=========================================
     private void WaitForCustomCode()
     {
-        
+        OnCustomCodeLoaded();
     }
 
     //=========================================

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves its AudioSource's volume from From to To over FadeTime seconds of real time (the shop
+/// freezes game time), then stops the source if StopOnEnd is set and removes itself.
+/// </summary>
+public class AudioFader : MonoBehaviour
+{
+    public float From;
+    public float To;
+    public float FadeTime;
+    public bool StopOnEnd;
+    private float elapsed;
+
+    void Update()
+    {
+        AudioSource source = GetComponent<AudioSource>();
+        elapsed += Time.unscaledDeltaTime;
+        source.volume = Mathf.Lerp(From, To, elapsed / FadeTime);
+        if (elapsed >= FadeTime)
+        {
+            if (StopOnEnd)
+            {
+                source.Stop();
+            }
+            Destroy(this);
+        }
+    }
+}

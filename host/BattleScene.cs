@@ -26,7 +26,7 @@ public static partial class Scenes
         GameController gc = Node("GameController").AddComponent<GameController>();
         gc.cam = Node("Camera").AddComponent<RCC_Camera>();
         gc.SpawnPlayer = Node("SpawnPlayer", arena);
-        gc.SpawnBots = new[] { Spawn(arena, 1, 0f, 60f), Spawn(arena, 2, -50f, 30f), Spawn(arena, 3, 50f, 30f) };
+        gc.SpawnBots = new[] { Spawn(arena, 1, 0f, 60f), Spawn(arena, 2, -60f, 20f), Spawn(arena, 3, 45f, 35f) };
         gc.battleConfig = new BattleConfiguration { timerGame = 120, timerPurchase = 10f, timerSpawn = 3f, startMoney = 1000, moneyForKills = 200, countBots = 3 };
         gc.cars = new[] { Car(200, 100, 90f, 1f, 40f), Car(400, 130, 100f, 1.1f, 45f), Car(600, 160, 110f, 1.2f, 50f), Car(800, 200, 120f, 1.3f, 60f) };
         gc.bulSounds = new[] { Sound("shot1"), Sound("shot2") };

@@ -162,7 +162,7 @@ public class CombatTests : Play
     public void DeadBotLeavesAWreckAndRespawnsWithItsItems()
     {
         Fight();
-        MachineParametrs bot = Bots[0];
+        MachineParametrs bot = Bots.First(b => b._weapon.rocketGunType != RocketGunType.none);
         Calm();
         bot.gameObject.SetActive(true);
         string items = bot._weapon.machineGunType + " " + bot._weapon.rocketGunType + " " + bot._armor.armT;
@@ -180,6 +180,7 @@ public class CombatTests : Play
         Assert.Equal(bot.carParams.strength, bot.strengthMy);
         Assert.Equal(items, bot._weapon.machineGunType + " " + bot._weapon.rocketGunType + " " + bot._armor.armT);
         Assert.NotNull(bot.GetComponent<RCC_AICarController>().targetChase);
+        Assert.NotNull(bot._weapon.rocketEffect_1);
     }
 
     [Fact]

@@ -216,9 +216,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Starts from a fixed seed, so that a run with the same input plays out the same.</summary>
     public static class Random
     {
-        static System.Random random = new System.Random();
+        static System.Random random = new System.Random(0);
 
         public static void InitState(int seed)
         {

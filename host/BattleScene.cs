@@ -56,20 +56,8 @@ public static partial class Scenes
 
         Shop(gc, Node("Shop", hud));
 
-        gc.winPanel = Node("WinPanel", hud, false);
-        Key("Title", gc.winPanel, "result_win");
-        gc.killsWinText = Label("Kills", gc.winPanel, string.Empty);
-        gc.deathsWinText = Label("Deaths", gc.winPanel, string.Empty);
-        gc.moneyForGameTextWin = Label("Reward", gc.winPanel, string.Empty);
-        Btn("NextBtn", gc.winPanel, () => selection.LoadLevel("loca_1"), "next");
-        Btn("WinMenuBtn", gc.winPanel, selection.LoadMenu, "menu");
-        gc.losePanel = Node("LosePanel", hud, false);
-        Key("Title", gc.losePanel, "result_lose");
-        gc.killsLoseText = Label("Kills", gc.losePanel, string.Empty);
-        gc.deathsLoseText = Label("Deaths", gc.losePanel, string.Empty);
-        gc.moneyForGameTextLose = Label("Reward", gc.losePanel, string.Empty);
-        Btn("AgainBtn", gc.losePanel, () => selection.LoadLevel("loca_1"), "again");
-        Btn("LoseMenuBtn", gc.losePanel, selection.LoadMenu, "menu");
+        gc.winPanel = Result(hud, "Win", "next", selection, out gc.killsWinText, out gc.deathsWinText, out gc.moneyForGameTextWin);
+        gc.losePanel = Result(hud, "Lose", "again", selection, out gc.killsLoseText, out gc.deathsLoseText, out gc.moneyForGameTextLose);
         gc.exitPanel = Node("ExitPanel", hud, false);
         Key("Question", gc.exitPanel, "exit_question");
         Btn("YesBtn", gc.exitPanel, selection.LoadMenu, "yes");
@@ -145,6 +133,19 @@ public static partial class Scenes
         menu.SettingMusicBtn = Btn("SettingMusicBtn", setting, menu.SettinMusicEnableDisable).gameObject;
         menu.SoundSlider = Slide("SoundSlider", setting, menu.VolumeSoundSlider);
         menu.MusicSlider = Slide("MusicSlider", setting, menu.VolumeMusicSlider);
+    }
+
+    /// <summary>A result panel: its title, the kills, deaths and reward, a button to play again and one to the menu.</summary>
+    static GameObject Result(GameObject hud, string result, string again, SelectionLvl selection, out Text kills, out Text deaths, out Text reward)
+    {
+        GameObject panel = Node(result + "Panel", hud, false);
+        Key("Title", panel, "result_" + result.ToLower());
+        kills = Label("Kills", panel, string.Empty);
+        deaths = Label("Deaths", panel, string.Empty);
+        reward = Label("Reward", panel, string.Empty);
+        Btn(result + "AgainBtn", panel, () => selection.LoadLevel("loca_1"), again);
+        Btn(result + "MenuBtn", panel, selection.LoadMenu, "menu");
+        return panel;
     }
 
     static void Corners(GameObject panel)

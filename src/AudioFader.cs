@@ -11,10 +11,15 @@ public class AudioFader : MonoBehaviour
     public float FadeTime;
     public bool StopOnEnd;
     private float elapsed;
+    private AudioSource source;
+
+    void Start()
+    {
+        source = GetComponent<AudioSource>();
+    }
 
     void Update()
     {
-        AudioSource source = GetComponent<AudioSource>();
         elapsed += Time.unscaledDeltaTime;
         source.volume = Mathf.Lerp(From, To, elapsed / FadeTime);
         if (elapsed >= FadeTime)

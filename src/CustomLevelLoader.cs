@@ -2,9 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Shows the loading scene, then loads the asked level in the background; the level replaces the
-/// loading scene when it is ready. AppPause and NeedPause are set by an ad shown during loading;
-/// this build has no ad service, so they stay false.
+/// Shows the loading scene for at least a second, then loads the asked level in the background;
+/// the level replaces the loading scene when it is ready. AppPause and NeedPause are set by an ad
+/// shown during loading; this build has no ad service, so they stay false.
 /// </summary>
 public class CustomLevelLoader : MonoBehaviour
 {
@@ -16,15 +16,15 @@ public class CustomLevelLoader : MonoBehaviour
 
     public static void LoadLevel(string levelName)
     {
-        Begin().StartCoroutine(Instance.Load(levelName, -1));
+        Begin(levelName, -1);
     }
 
     public static void LoadLevel(int level)
     {
-        Begin().StartCoroutine(Instance.Load(null, level));
+        Begin(null, level);
     }
 
-    static CustomLevelLoader Begin()
+    static void Begin(string levelName, int level)
     {
         if (Instance == null)
         {
@@ -32,7 +32,7 @@ public class CustomLevelLoader : MonoBehaviour
             DontDestroyOnLoad(Instance.gameObject);
         }
         Application.LoadLevel("loading");
-        return Instance;
+        Instance.StartCoroutine(Instance.Load(levelName, level));
     }
 
     /// <summary>

@@ -59,11 +59,6 @@ namespace UnityEngine
         {
             get { return body ? body.moved : Vector3.zero; }
         }
-
-        internal bool Contains(Vector3 p)
-        {
-            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        }
     }
 
     public class BoxCollider : Collider
@@ -171,11 +166,16 @@ namespace UnityEngine
         {
             hit = new RaycastHit { distance = maxDistance };
             Vector3 d = direction.normalized;
-            foreach (Collider c in Colliders().Where(c => !c.Contains(origin)))
+            float[] o = { origin.x, origin.y, origin.z }, v = { d.x, d.y, d.z };
+            foreach (Collider c in Colliders())
             {
+                Vector3 min = c.min, max = c.max;
+                float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
+                if (Enumerable.Range(0, 3).All(k => o[k] >= lo[k] && o[k] <= hi[k]))
+                {
+                    continue;
+                }
                 float near = 0f, far = float.PositiveInfinity;
-                float[] o = { origin.x, origin.y, origin.z }, v = { d.x, d.y, d.z };
-                float[] lo = { c.min.x, c.min.y, c.min.z }, hi = { c.max.x, c.max.y, c.max.z };
                 for (int k = 0; k < 3 && near <= far; k++)
                 {
                     if (Math.Abs(v[k]) < 1e-6f)

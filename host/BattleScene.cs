@@ -106,6 +106,9 @@ public static partial class Scenes
     {
         GameObject root = Node("GameMenu");
         UIGameMenu menu = root.AddComponent<UIGameMenu>();
+        menu.SettingPanelGame = PauseSettings;
+        // GameController owns Escape in this scene.
+        menu.UseKeyboardEvents = false;
         GameObject ui = Node("UIPanel", root);
         GameObject panel = Node("MenuPanel", Node("TemplatePanel", ui));
         Corners(panel);

@@ -7,12 +7,15 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Does the engine's part for the game's scripts: registers the scenes, loads the menu, then runs
-/// frames and input from typed commands, one a line, until quit or the end of input.
+/// frames and input from typed commands, one a line, until quit or the end of input. The start
+/// options setup-menu and pause-settings turn on the menu's setup mode and the pause settings panel.
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
+        Scenes.SetupMenu = args.Contains("setup-menu");
+        Scenes.PauseSettings = args.Contains("pause-settings");
         Scenes.Register();
         EngineHost.Load(0);
         string line;
@@ -46,7 +49,14 @@ public static class Program
             {
                 return new[] { "no active button " + word[1] };
             }
-            button.onClick.Invoke();
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
         }
         else if (command == "slider" && word.Length == 3 && float.TryParse(word[2], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
         {

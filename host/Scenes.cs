@@ -13,6 +13,9 @@ public static partial class Scenes
     /// <summary>Called with a scene's name once it is built, before its objects wake.</summary>
     public static Action<string> Built;
 
+    /// <summary>The inspector settings UIMenu.UseTheSetupMenu and UIGameMenu.SettingPanelGame.</summary>
+    public static bool SetupMenu, PauseSettings;
+
     public static void Register()
     {
         EngineHost.ClearScenes();
@@ -122,6 +125,7 @@ public static partial class Scenes
     {
         GameObject canvas = Node("Menu");
         UIMenu menu = canvas.AddComponent<UIMenu>();
+        menu.UseTheSetupMenu = SetupMenu;
         menu.MenuPanel = canvas;
         menu.MusicOn = Art("MusicOn");
         menu.MusicOff = Art("MusicOff");

@@ -31,6 +31,8 @@ public class CustomLevelLoader : MonoBehaviour
             Instance = new GameObject("CustomLevelLoader").AddComponent<CustomLevelLoader>();
             DontDestroyOnLoad(Instance.gameObject);
         }
+        // A level may be left paused; the loading screen counts in scaled time.
+        Time.timeScale = 1f;
         Application.LoadLevel("loading");
         Instance.StartCoroutine(Instance.Load(levelName, level));
     }

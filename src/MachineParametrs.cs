@@ -51,8 +51,8 @@ public class MachineParametrs : MonoBehaviour
             rocketFill = GameController.Instance.rocketObj.GetComponent<Image>();
 
 
-            // Start runs again on a bot respawn, but this branch is player-only. The player is
-            // disabled on death and never respawned here, so the listener is added once.
+            // A respawn makes a new player car, so the destroyed car's listener is cleared first.
+            rocketBtn.onClick.RemoveAllListeners();
             rocketBtn.onClick.AddListener(ShootRocket);
 
             

@@ -93,12 +93,8 @@ public class PushButton : MonoBehaviour
         if (_numColor == numberColor)
         {
             PlayerPrefsHelper.SetInt("numberColor", numberColor);
-
+            SaveColor();
         }
-        // Runs on every swatch, not only the selected one, so each listener writes its own
-        // colorForMaterial to the shared material; the last listener called decides the final
-        // tint.
-        SaveColor();
         MenuInterfaceMy.Instance.EnableBuyBtn();
     }
 

@@ -38,9 +38,7 @@ public class Rocket : MonoBehaviour
     {
         _rig = this.GetComponent<Rigidbody>();
         mDistance = MinDistance;
-        // Stored squared, yet Explode compares it to an unsquared distance, so the effective
-        // radius is DamageDistance², e.g. 5 becomes 25.
-        dDistance = DamageDistance * DamageDistance;
+        dDistance = DamageDistance;
         // Delay in seconds before homing starts, so the rocket first clears its launcher.
         timerStart = 0.1f;
         startPos = transform;
@@ -74,9 +72,8 @@ public class Rocket : MonoBehaviour
             }
         }
 
-        // A machine replaces the current pick only if it is nearer and more head-on. The check
-        // uses the stored angle, so if the first guess failed with angle ≤ 0.3 nothing is chosen
-        // and the rocket flies straight.
+        // A machine replaces the current pick only if it is nearer, more head-on, visible and
+        // within the same cone (dot > 0.3).
         for (int i = 0; i < GameController.Instance.allMachines.Count; i++)
         {
             if (iGameObject != GameController.Instance.allMachines[i].gameObject)
@@ -84,7 +81,7 @@ public class Rocket : MonoBehaviour
                 var targetDir = (GameController.Instance.allMachines[i].gameObject.transform.position - gameObject.transform.position).normalized;
                 float newAngle = Vector3.Dot(targetDir, gameObject.transform.forward);
                 float newDis = Vector3.Distance(gameObject.transform.position, GameController.Instance.allMachines[i].gameObject.transform.position);
-                if (newDis < dis && newAngle > angle && GetVisibleCar(GameController.Instance.allMachines[i].gameObject.transform) && angle > 0.3f)
+                if (newDis < dis && newAngle > angle && GetVisibleCar(GameController.Instance.allMachines[i].gameObject.transform) && newAngle > 0.3f)
                 {
                     dis = newDis;
                     angle = newAngle;
@@ -178,8 +175,8 @@ public class Rocket : MonoBehaviour
             if (targetCar.gameObject != iGameObject)
             {
                 var parc = iGameObject.GetComponent<MachineParametrs>();
-                // Falloff is linear: with an effective radius of 25 and a distance of 10, damage
-                // is scaled by (25 − 10)/25 = 0.6.
+                // Falloff is linear: with a DamageDistance of 5 and a distance of 2, damage is
+                // scaled by (5 − 2)/5 = 0.6.
                 float targetDistance = (transform.localPosition - targetCar.transform.position).magnitude;
                 if (targetDistance < dDistance)
                 {

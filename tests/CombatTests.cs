@@ -68,9 +68,9 @@ public class CombatTests : Play
     /// The only bot left, standing still and unarmed the given distance ahead of the player, without
     /// armour; shots already fired are taken away.
     /// </summary>
-    static MachineParametrs Target(float distance)
+    static MachineParametrs Target(float distance, int index = 0)
     {
-        MachineParametrs bot = Bots[0];
+        MachineParametrs bot = Bots[index];
         Calm();
         bot.gameObject.SetActive(true);
         Park(bot, new Vector3(0f, 0f, distance), new Vector3(1f, 0f, 0f));
@@ -92,11 +92,32 @@ public class CombatTests : Play
     {
         Fight("RocketGun1");
         MachineParametrs bot = Target(15f);
-        MachineParametrs far = Bots[1];
+        MachineParametrs near = Bots[1];
+        Park(near, new Vector3(8f, 0f, 15f), new Vector3(1f, 0f, 0f));
         Do("mouse 1 down", "wait 1");
-        Assert.InRange(bot.carParams.strength - bot.strengthMy, 30, 50);
-        Assert.Equal(far.carParams.strength, far.strengthMy);
+        Assert.InRange(bot.carParams.strength - bot.strengthMy, 10, 30);
+        Assert.Equal(near.carParams.strength, near.strengthMy);
         Assert.Empty(Program.Find<Rocket>("Rocket(Clone)"));
+    }
+
+    [Fact]
+    public void RocketTurnsToACarAheadWhenTheFirstGuessIsBehind()
+    {
+        Fight("RocketGun1");
+        MachineParametrs ahead = Target(20f, 1);
+        ahead.transform.position = new Vector3(6f, 0f, 20f);
+        Park(Game.allMachines.First(m => m != Game.playerParam), new Vector3(0f, 0f, -30f), new Vector3(1f, 0f, 0f));
+        Do("mouse 1 down", "wait 1");
+        Assert.True(ahead.strengthMy < ahead.carParams.strength);
+    }
+
+    [Fact]
+    public void AClickWhoseHandlerThrowsIsLoggedAndPlayGoesOn()
+    {
+        Fight("MachineGun1");
+        Calm();
+        Do("click RocketBtn", "wait 1");
+        Assert.StartsWith("Error: ", Log.Single());
     }
 
     [Fact]
@@ -186,7 +207,7 @@ public class CombatTests : Play
     [Fact]
     public void DeadPlayerSeesTheBoardThenTheShopWithKillBonusAndRespawns()
     {
-        Fight();
+        Fight("RocketGun1");
         Calm();
         MachineParametrs old = Game.playerParam;
         old.countWins = 2;
@@ -197,10 +218,13 @@ public class CombatTests : Play
         Do("wait 3");
         Assert.True(Shown("Shop"));
         Assert.Equal("1400", Text("ShopMoney"));
-        Do("click BattleBtn", "wait 0.1");
+        Do("click RocketGun1", "click BuyBtn", "click BattleBtn", "wait 0.1");
         Assert.False(old);
         Assert.Equal(new[] { 2, 1 }, new[] { Game.playerParam.countWins, Game.playerParam.countDeaths });
         Assert.Contains(Game.playerParam, Game.allMachines);
         Assert.Equal(4, Game.allMachines.Count);
+        Do("click RocketBtn");
+        Assert.Equal(1, PlayerPrefs.GetInt("shooting_missicles_launched_350"));
+        Assert.Empty(Log);
     }
 }

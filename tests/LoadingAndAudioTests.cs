@@ -60,6 +60,8 @@ public class LoadingAndAudioTests : Play
         AudioClip win = (AudioClip)Resources.Load("Sounds/win");
         MusicPlayer.Instance.Play(win);
         Assert.Equal(win, MusicPlayer.Instance.current_track.Clip);
+        Do("click MenuButton", "wait 2");
+        Assert.DoesNotContain(Log, line => line.StartsWith("Error: "));
     }
 
     [Fact]

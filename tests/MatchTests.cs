@@ -73,8 +73,10 @@ public class MatchTests : Play
         Do("key Escape", "wait 0.1");
         Assert.True(Shown("ExitPanel") && Cursor.visible);
         Assert.False(Shown("Controls"));
+        Assert.Equal(UIGameMenu.UIGameMenuState.Normal, UIGameMenu.Instance.State);
         Do("click NoBtn");
         Assert.False(Shown("ExitPanel"));
+        Assert.Equal(1f, Time.timeScale);
         Do("key Escape", "wait 0.1", "key Escape", "wait 0.1");
         Assert.False(Shown("ExitPanel"));
         Do("key Escape", "wait 0.1", "click YesBtn", "wait 1.2");
@@ -84,10 +86,11 @@ public class MatchTests : Play
     [Fact]
     public void MenuButtonAndLevelSelectionLoadThroughTheLoadingScreen()
     {
-        Fight();
-        Do("click MenuButton", "wait 0.1");
+        Battle();
+        Do("click MenuButton", "wait 0.5");
         Assert.Equal("loading", Application.loadedLevelName);
-        Do("wait 1.2");
+        Assert.StartsWith("Loading: ", Text("LoadText"));
+        Do("wait 0.8");
         Assert.Equal("menu", Application.loadedLevelName);
         Battle();
         SelectionLvl.Instance.LoadLevel("loca_1");

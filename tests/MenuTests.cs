@@ -36,7 +36,7 @@ public class MenuTests : Play
 
     static void SetupMenu()
     {
-        Scenes.Built = scene => Object.FindObjectsOfType<UIMenu>()[0].UseTheSetupMenu = scene == "menu";
+        Scenes.SetupMenu = true;
         Menu();
     }
 
@@ -100,6 +100,7 @@ public class MenuTests : Play
     [Fact]
     public void SwatchMarksColourAndSavesItOnlyWhenOwned()
     {
+        PlayerPrefs.SetInt("ColorCar_11", 1);
         PlayerPrefs.SetInt("ColorCar_13", 1);
         Menu();
         Do("click Color3");
@@ -111,6 +112,8 @@ public class MenuTests : Play
         Do("click Color2");
         Assert.Equal(3, PlayerPrefs.GetInt("ColorCar_1"));
         Assert.True(Shown("BuyColorBtn"));
+        Do("click Color1");
+        Assert.Equal(1, PlayerPrefs.GetInt("ColorCar_1"));
     }
 
     [Fact]

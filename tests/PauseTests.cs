@@ -10,9 +10,16 @@ public class PauseTests : Play
         get { return UIGameMenu.Instance.State; }
     }
 
+    /// <summary>A level whose pause menu takes Escape itself; the battle scene leaves Escape to GameController.</summary>
+    static void EscapePauses()
+    {
+        Scenes.Built = scene => Object.FindObjectsOfType<UIGameMenu>().ToList().ForEach(m => m.UseKeyboardEvents = true);
+    }
+
     [Fact]
     public void PauseButtonAndEscapePauseAndResume()
     {
+        EscapePauses();
         Fight();
         Calm();
         Do("click PausaBtn");
@@ -32,7 +39,7 @@ public class PauseTests : Play
     [Fact]
     public void PauseWithSettingsPanelShowsSlidersAndToggles()
     {
-        Scenes.Built = scene => Object.FindObjectsOfType<UIGameMenu>().ToList().ForEach(m => m.SettingPanelGame = true);
+        Scenes.PauseSettings = true;
         PlayerPrefs.SetFloat("MusicVolume", 0.5f);
         Fight();
         Calm();
@@ -51,6 +58,7 @@ public class PauseTests : Play
     [Fact]
     public void WinAndLossShowTheirTextAndEscapeGoesToTheMenu()
     {
+        EscapePauses();
         Fight();
         Calm();
         UIGameMenu.Instance.OnWon();

@@ -35,6 +35,7 @@ public abstract class Play : IDisposable
         }
         UnityEngine.Random.InitState(7);
         Scenes.Built = null;
+        Scenes.SetupMenu = Scenes.PauseSettings = false;
         Scenes.Register();
         EngineHost.Log = Log.Add;
     }

@@ -133,6 +133,23 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
+            DestroyDue();
+            if (pendingLoad >= 0)
+            {
+                int index = pendingLoad;
+                pendingLoad = -1;
+                LoadNow(index);
+            }
+            else if (asyncLoad >= 0 && frame > asyncFrame)
+            {
+                int index = asyncLoad;
+                asyncLoad = -1;
+                LoadNow(index);
+            }
+        }
+
+        static void DestroyDue()
+        {
             foreach (KeyValuePair<Object, float> d in doomed.ToList())
             {
                 if (d.Value <= Time.time)
@@ -147,18 +164,6 @@ namespace UnityEngine
                         DestroyComponent(c);
                     }
                 }
-            }
-            if (pendingLoad >= 0)
-            {
-                int index = pendingLoad;
-                pendingLoad = -1;
-                LoadNow(index);
-            }
-            else if (asyncLoad >= 0 && frame > asyncFrame)
-            {
-                int index = asyncLoad;
-                asyncLoad = -1;
-                LoadNow(index);
             }
         }
 
@@ -213,6 +218,8 @@ namespace UnityEngine
             {
                 Wake(b);
             }
+            // An object destroyed in Awake is gone before the scene's first Start.
+            DestroyDue();
         }
 
         internal static void Register(GameObject go)

@@ -17,6 +17,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
         public void Invoke()
         {
             foreach (UnityAction listener in listeners.ToArray())

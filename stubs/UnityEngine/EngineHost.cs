@@ -319,12 +319,10 @@ namespace UnityEngine
 
         static void Broadcast(string message)
         {
+            // Where is evaluated lazily, so a behaviour that an earlier one turned off is skipped.
             foreach (MonoBehaviour b in Behaviours().Where(b => b.on && b.started))
             {
-                if (b.on)
-                {
-                    Send(b, message);
-                }
+                Send(b, message);
             }
         }
 

@@ -72,8 +72,8 @@ public class Rocket : MonoBehaviour
             }
         }
 
-        // A machine replaces the current pick only if it is nearer, more head-on, visible and
-        // within the same cone (dot > 0.3).
+        // The first visible machine within the cone (dot > 0.3) is picked; a later one replaces the
+        // pick only if it is also nearer and more head-on.
         for (int i = 0; i < GameController.Instance.allMachines.Count; i++)
         {
             if (iGameObject != GameController.Instance.allMachines[i].gameObject)
@@ -81,7 +81,7 @@ public class Rocket : MonoBehaviour
                 var targetDir = (GameController.Instance.allMachines[i].gameObject.transform.position - gameObject.transform.position).normalized;
                 float newAngle = Vector3.Dot(targetDir, gameObject.transform.forward);
                 float newDis = Vector3.Distance(gameObject.transform.position, GameController.Instance.allMachines[i].gameObject.transform.position);
-                if (newDis < dis && newAngle > angle && GetVisibleCar(GameController.Instance.allMachines[i].gameObject.transform) && newAngle > 0.3f)
+                if ((!targ || newDis < dis && newAngle > angle) && GetVisibleCar(GameController.Instance.allMachines[i].gameObject.transform) && newAngle > 0.3f)
                 {
                     dis = newDis;
                     angle = newAngle;

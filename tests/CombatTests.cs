@@ -106,7 +106,7 @@ public class CombatTests : Play
         Fight("RocketGun1");
         MachineParametrs ahead = Target(20f, 1);
         ahead.transform.position = new Vector3(6f, 0f, 20f);
-        Park(Game.allMachines.First(m => m != Game.playerParam), new Vector3(0f, 0f, -30f), new Vector3(1f, 0f, 0f));
+        Park(Game.allMachines.First(m => m != Game.playerParam), new Vector3(0f, 0f, -10f), new Vector3(1f, 0f, 0f));
         Do("mouse 1 down", "wait 1");
         Assert.True(ahead.strengthMy < ahead.carParams.strength);
     }

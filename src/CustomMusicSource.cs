@@ -33,8 +33,12 @@ public class CustomMusicSource : MonoBehaviour
         {
             if (!UserSettings.MusicEnabled)
             {
+                // The start fade is turned off at once, since Destroy waits for the end of the frame.
                 if (fader)
+                {
+                    fader.enabled = false;
                     Destroy(fader);
+                }
                 s.volume = 0;
                 // Wait keeps Update from treating this silent but playing source as finished, and
                 // lets HandleMusicChanged resume it when music is enabled again.
@@ -49,8 +53,10 @@ public class CustomMusicSource : MonoBehaviour
     void HandleMusicVolumeChanged()
     {
         // Example: MusicVolume 0.5 with player Volume 0.8 gives 0.4; MaxVolume follows so later
-        // fades reach the new level.
-        s.volume= MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+        // fades reach the new level. A waiting (muted) track stays silent until it resumes.
+        MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+        if (!Wait)
+            s.volume = MaxVolume;
     }
 
     void OnDestroy()
@@ -147,9 +153,10 @@ public class CustomMusicSource : MonoBehaviour
             Destroy(gameObject);
         }
 
-        if (UIMenu.Instance)
+        // In the menu the volume follows the settings, except during a fade or while waiting.
+        if (UIMenu.Instance && !fader)
         {
-            s.volume = MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+            HandleMusicVolumeChanged();
         }
     }
 

@@ -624,7 +624,7 @@ public class GameController : MonoBehaviour
     {
         // Freezes play while results show; the end coroutines use real time for that reason.
         Time.timeScale = 0.0000001f;
-        if (MusicPlayer.Instance.current_track != null)
+        if (MusicPlayer.Instance != null && MusicPlayer.Instance.current_track != null)
         {
             MusicPlayer.Instance.current_track.Stop();
             Destroy(MusicPlayer.Instance.current_track);
@@ -639,17 +639,19 @@ public class GameController : MonoBehaviour
 
     public void OpenExitPanel(bool enabled)
     {
-
+        // Closing gives back the controls and the locked cursor only in play, not over the shop,
+        // the leaderboard or the match result.
+        bool inPlay = !startPurchasePanel.activeSelf && !leaderboardPanel.activeSelf && !winGame && !loseGame;
         if (enabled == true)
         {
             Cursor.visible = true;
             Cursor.lockState = CursorLockMode.None;
         }
-        else {
+        else if (inPlay) {
             Cursor.visible = false;
             Cursor.lockState = CursorLockMode.Locked;
         }
-        controllerButtonsPanel.SetActive(!enabled);
+        controllerButtonsPanel.SetActive(!enabled && inPlay);
 
         exitPanel.SetActive(enabled);
     }

@@ -7,6 +7,7 @@ public class LoadingInterface : MonoBehaviour
     public Slider slideLoad;
     public Text textLoad;
     int percentLoad;
+    bool started;
 
     private void Start()
     {
@@ -20,8 +21,12 @@ public class LoadingInterface : MonoBehaviour
 
     private void Update()
     {
-        // Runs every frame, so a new InitLocalizator starts each frame.
-        StartCoroutine(InitLocalizator());
+        // InitLocalizator starts once, on the first frame, so one slider loop runs.
+        if (!started)
+        {
+            started = true;
+            StartCoroutine(InitLocalizator());
+        }
     }
     
     IEnumerator InitLocalizator()

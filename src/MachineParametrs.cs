@@ -22,7 +22,7 @@ public class MachineParametrs : MonoBehaviour
     Image rocketFill;
     public GameObject DeadPrefab;
     public int countDeaths, countWins;
-    bool dead, shootingRocket;
+    bool dead, shootingRocket, firing;
     public string nickName;
 
     public GameObject prefDeadCar, deadCarPlayer;
@@ -117,13 +117,17 @@ public class MachineParametrs : MonoBehaviour
             }
         }
 
+        bool firstStart = _controller == null;
         _controller = GetComponent<RCC_CarControllerV3>();
         _controller.maxspeed = carParams.maxSpeed;
         // Acceleration scales torque and raises the RPM limit by 1500 per unit above 1. For
-        // example, acceleration 1.2 adds 300 RPM. These adjust the controller's current values, so
-        // each re-run of Start on respawn compounds them again.
-        _controller.engineTorque = _controller.engineTorque * carParams.acceleration;
-        _controller.maxEngineRPM = _controller.maxEngineRPM + (1500 * (carParams.acceleration - 1));
+        // example, acceleration 1.2 adds 300 RPM. These adjust the controller's own values, so they
+        // are applied on the first Start only, not again when RespawnCar re-runs it.
+        if (firstStart)
+        {
+            _controller.engineTorque = _controller.engineTorque * carParams.acceleration;
+            _controller.maxEngineRPM = _controller.maxEngineRPM + (1500 * (carParams.acceleration - 1));
+        }
 
 
         if (_armor.armT != ArmorType.none)
@@ -178,7 +182,8 @@ public class MachineParametrs : MonoBehaviour
 
             #region Rocket
 
-            if (Input.GetMouseButtonDown(1))
+            // Like the rocket button, the right button waits until the button has refilled.
+            if (Input.GetMouseButtonDown(1) && rocketBtn.interactable)
             {
                 ShootRocket();
             }
@@ -451,6 +456,8 @@ public class MachineParametrs : MonoBehaviour
         dead = false;
         shootingRocket = false;
         _weapon.shooting = false;
+        // Hiding the bot ended its firing loop, so none is running now.
+        firing = false;
 
         Start();
 
@@ -631,10 +638,14 @@ public class MachineParametrs : MonoBehaviour
 
     /// <summary>
     /// The loop waits first, then fires, so the first bullet leaves rateOfFireBullet seconds after
-    /// the trigger. It fires at least once even if shooting is cleared during the wait.
+    /// the trigger. It fires at least once even if shooting is cleared during the wait. One loop
+    /// runs at a time: a new start while a loop still waits leaves it to that loop.
     /// </summary>
     IEnumerator NextShootBullet()
     {
+        if (firing)
+            yield break;
+        firing = true;
         do
         {
             yield return new WaitForSeconds(_weapon.rateOfFireBullet);
@@ -642,6 +653,7 @@ public class MachineParametrs : MonoBehaviour
             ShootBullet(_weapon.bulletPoint_1, _weapon.bulletPoint_2);
         }
         while (_weapon.shooting);
+        firing = false;
 
         StopCoroutine(NextShootBullet());
     }

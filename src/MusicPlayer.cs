@@ -109,6 +109,8 @@ public class MusicPlayer : MonoBehaviour
 
     public void Play(AudioClip clip)
     {
+        if (current_track != null)
+            current_track.Stop();
         PlayClip(clip);
     }
 
@@ -182,6 +184,9 @@ public class MusicPlayer : MonoBehaviour
 
     public void OnTrackEnd(CustomMusicSource source)
     {
+        // A track that was replaced by Play(clip) ends on its own and starts nothing.
+        if (source != current_track)
+            return;
         current_track = null;
 
         if (!CustomMode)

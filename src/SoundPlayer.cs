@@ -122,7 +122,7 @@ public class SoundPlayer : MonoBehaviour {
 		// nothing.
 		if (sounds_names.Count == 0)
 			return name;
-		return sounds_names[(int)(Random.value * sounds_names.Count)];
+		return sounds_names[Random.Range(0, sounds_names.Count)];
 	}
 
 	public static AudioClip GetRandomClip(string name)

@@ -175,12 +175,12 @@ public class UIGameMenu : MonoBehaviour
     #region Pause
 
     /// <summary>
-    /// Pause is entered only from a non-paused state and only once per force_pause window;
-    /// OnEscapeClick then toggles Normal to Pause, but from Win or Loss it loads the menu instead.
+    /// Pause is entered only from Normal and only once per force_pause window; a Win, Loss or
+    /// Loading screen is left as it is.
     /// </summary>
     private void ForcePause()
     {
-        if (state != UIGameMenuState.Pause && !force_pause)
+        if (state == UIGameMenuState.Normal && !force_pause)
         {
             force_pause = true;
             force_pause_timer = 0f;
@@ -469,8 +469,8 @@ public class UIGameMenu : MonoBehaviour
     public Slider MusicSlider;
     public Slider SoundSlider;
 
-    private float MusicVolumeSave;
-    private float SoundVolumeSave;
+    private float MusicVolumeSave = 1f;
+    private float SoundVolumeSave = 1f;
 
 
     #endregion
@@ -869,7 +869,7 @@ public class UIGameMenu : MonoBehaviour
 
         if (NotifyPanelBottomRight == null)
         {
-            RootGO = ControlsPanelBottom;
+            RootGO = NotifyPanelBottom;
             NotifyPanelBottomRight = LoadPanels("Right");
         }
         #endregion
@@ -928,8 +928,8 @@ public class UIGameMenu : MonoBehaviour
 
     /// <summary>
     /// Muting saves the current volume and sets it to 0; unmuting restores the saved value. If the
-    /// volume was already 0 when the panel opened, SoundVolumeSave is still 0 and unmuting sets the
-    /// volume back to 0.
+    /// volume was already 0 when the panel opened, nothing was saved yet and unmuting sets the full
+    /// volume of 1.
     /// </summary>
     public void SettinSoundEnableDisable()
     {

@@ -85,8 +85,8 @@ public class UIMenu : MonoBehaviour
     /// </summary>
     private static string _nextLevelName = string.Empty;
     private bool hidden;
-    private float MusicVolumeSave;
-    private float SoundVolumeSave;
+    private float MusicVolumeSave = 1f;
+    private float SoundVolumeSave = 1f;
     #endregion
 
     #region Public properties 
@@ -131,8 +131,9 @@ public class UIMenu : MonoBehaviour
         get { return _nextLevel; }
         set
         {
-            // An unloadable value is ignored and the previous one is kept, with no error.
-            if (Application.CanStreamedLevelBeLoaded(value))
+            // A value whose level, counted from the loaded one, cannot be loaded is ignored and the
+            // previous one is kept, with no error.
+            if (Application.CanStreamedLevelBeLoaded(Application.loadedLevel + value))
             {
                 _nextLevel = value;
             }
@@ -483,8 +484,8 @@ public class UIMenu : MonoBehaviour
         else
         {
             UserSettings.SetSoundEnabled(true);
-            // SoundVolumeSave starts at 0, so unmuting before any mute in this instance restores a
-            // volume of 0.
+            // SoundVolumeSave starts at 1, so unmuting before any mute in this instance restores
+            // full volume, as the menu toggle does.
             UserSettings.SetSoundVolume(SoundVolumeSave);
             SoundSlider.value = UserSettings.SoundVolume;
             SoundImg.sprite = SoundOn;

@@ -24,9 +24,7 @@ public class XMLNodeList : ArrayList
         XMLNode item = null;
         // An empty list gives index -1 here and throws.
         item = (XMLNode)(this[this.Count - 1]);
-        // Remove drops the first matching entry, so if the same node also sits earlier, that
-        // earlier entry goes instead.
-        this.Remove(item);
+        this.RemoveAt(this.Count - 1);
 
         return item;
     }

@@ -47,6 +47,8 @@ public class CombatTests : Play
         Do("mouse 0 up", "wait 1");
         Assert.Equal(6, PlayerPrefs.GetInt("shooting_machinegun_5000"));
         Assert.False(Game.playerParam._weapon.minigun_11.isPlaying);
+        Do("mouse 0 down", "wait 0.1", "mouse 0 up", "wait 0.05", "mouse 0 down", "wait 1", "mouse 0 up", "wait 1");
+        Assert.Equal(11, PlayerPrefs.GetInt("shooting_machinegun_5000"));
     }
 
     [Fact]
@@ -54,7 +56,7 @@ public class CombatTests : Play
     {
         Fight("RocketGun1");
         Calm();
-        Do("mouse 1 down", "wait 0.1");
+        Do("mouse 1 down", "wait 0.1", "mouse 1 up", "wait 0.1", "mouse 1 down", "wait 0.1");
         Assert.Equal("4", Text("RocketCount"));
         Assert.Equal("button off", Program.Run("screen").First(l => l.StartsWith("Hud/Controls/RocketBtn")).Split(", ")[1]);
         Assert.Equal(1, PlayerPrefs.GetInt("shooting_missicles_launched_350"));
@@ -177,6 +179,15 @@ public class CombatTests : Play
         bot.transform.rotation = Quaternion.LookRotation(Vector3.up);
         Do("wait 0.1");
         Assert.False(bot._weapon.shooting);
+        Park(bot, new Vector3(0f, 0f, 30f), new Vector3(0f, 0f, -1f));
+        Do("wait 0.1");
+        bot._armor.armT = ArmorType.none;
+        bot.Weakening(1000, Game.playerParam, Game.bulletIcon);
+        Do("wait 3.6");
+        Park(bot, new Vector3(0f, 0f, 30f), new Vector3(0f, 0f, -1f));
+        int health = Game.playerParam.strengthMy;
+        Do("wait 0.5");
+        Assert.True(Game.playerParam.strengthMy < health);
     }
 
     [Fact]
@@ -187,6 +198,8 @@ public class CombatTests : Play
         Calm();
         bot.gameObject.SetActive(true);
         string items = bot._weapon.machineGunType + " " + bot._weapon.rocketGunType + " " + bot._armor.armT;
+        RCC_CarControllerV3 engine = bot.GetComponent<RCC_CarControllerV3>();
+        float[] tuning = { engine.engineTorque, engine.maxEngineRPM };
         Park(bot, new Vector3(0f, 0f, 90f), Vector3.forward);
         bot.GetComponent<RCC_AICarController>().targetChase = null;
         bot._armor.armT = ArmorType.none;
@@ -202,6 +215,7 @@ public class CombatTests : Play
         Assert.Equal(items, bot._weapon.machineGunType + " " + bot._weapon.rocketGunType + " " + bot._armor.armT);
         Assert.NotNull(bot.GetComponent<RCC_AICarController>().targetChase);
         Assert.NotNull(bot._weapon.rocketEffect_1);
+        Assert.Equal(tuning, new[] { engine.engineTorque, engine.maxEngineRPM });
     }
 
     [Fact]

@@ -11,7 +11,7 @@ public class LoadingAndAudioTests : Play
         Menu();
         Do("click PlayBtn", "wait 0.5");
         Assert.StartsWith("Loading: ", Text("LoadText"));
-        Assert.True(One<Slider>("LoadSlider").value > 0f);
+        Assert.InRange(One<Slider>("LoadSlider").value, 0.001f, 0.004f);
         Do("wait 1");
         Assert.NotNull(GameController.Instance);
     }
@@ -55,11 +55,13 @@ public class LoadingAndAudioTests : Play
         Do("wait 4.2");
         Assert.False(first);
         Assert.Equal("menu_theme", MusicPlayer.Instance.current_track.Clip.name);
-        Do("click PlayBtn", "wait 4");
-        Assert.Equal("battle_theme", MusicPlayer.Instance.current_track.Clip.name);
         AudioClip win = (AudioClip)Resources.Load("Sounds/win");
         MusicPlayer.Instance.Play(win);
         Assert.Equal(win, MusicPlayer.Instance.current_track.Clip);
+        Do("wait 1.6");
+        Assert.Single(Object.FindObjectsOfType<CustomMusicSource>());
+        Do("click PlayBtn", "wait 4");
+        Assert.Equal("battle_theme", MusicPlayer.Instance.current_track.Clip.name);
         Do("click MenuButton", "wait 2");
         Assert.DoesNotContain(Log, line => line.StartsWith("Error: "));
     }
@@ -80,10 +82,15 @@ public class LoadingAndAudioTests : Play
         UserSettings.SetMusicEnabled(false);
         Do("wait 0.5");
         Assert.True(track.volume < 1f && track.isPlaying);
+        Do("wait 1.5");
+        Assert.Equal(0f, track.volume);
         UserSettings.SetMusicEnabled(true);
         Assert.Equal(1f, track.volume);
         UserSettings.SetMusicVolume(0.5f);
         Assert.Equal(0.5f, track.volume);
+        UserSettings.SetMusicEnabled(false);
+        Do("click PlayBtn", "wait 4");
+        Assert.Equal(0f, MusicPlayer.Instance.current_track.GetComponent<AudioSource>().volume);
     }
 
     [Fact]

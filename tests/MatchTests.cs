@@ -25,7 +25,8 @@ public class MatchTests : Play
     [Fact]
     public void MatchEndBelowFirstPlaceLoses()
     {
-        Fight();
+        EngineHost.Load(2);
+        Do("wait 0.1", "click BattleBtn", "wait 0.1");
         Calm();
         Bots[0].countWins = 1;
         Do("wait 124.5");
@@ -68,7 +69,11 @@ public class MatchTests : Play
     [Fact]
     public void EscapeOpensAndClosesTheExitPanel()
     {
-        Fight();
+        Battle();
+        Do("key Escape", "wait 0.1", "key Escape", "wait 0.1");
+        Assert.True(Cursor.visible);
+        Assert.False(Shown("Controls"));
+        Do("click BattleBtn", "wait 0.1");
         Calm();
         Do("key Escape", "wait 0.1");
         Assert.True(Shown("ExitPanel") && Cursor.visible);
@@ -93,6 +98,8 @@ public class MatchTests : Play
         Do("wait 0.8");
         Assert.Equal("menu", Application.loadedLevelName);
         Battle();
+        UIMenu.NextLevel = -1;
+        Assert.Equal(-1, UIMenu.NextLevel);
         SelectionLvl.Instance.LoadLevel("loca_1");
         Do("wait 0.1");
         Assert.Equal("loading", Application.loadedLevelName);

@@ -73,6 +73,10 @@ public class MenuTests : Play
         Do("click SettingSoundBtn");
         Assert.Equal(0.6f, UserSettings.SoundVolume);
         Assert.True(UserSettings.SoundEnabled);
+        Do("click SettingSoundBtn");
+        Menu();
+        Do("click SettingBtn", "click SettingSoundBtn");
+        Assert.Equal(1f, UserSettings.SoundVolume);
     }
 
     [Fact]

@@ -51,6 +51,8 @@ public class PauseTests : Play
         Do("click SettingMusicBtn", "slider SoundSlider 0");
         Assert.Equal(0.5f, UserSettings.MusicVolume);
         Assert.False(UserSettings.SoundEnabled);
+        Do("click SettingSoundBtn");
+        Assert.Equal(1f, UserSettings.SoundVolume);
         Do("click BackBtn");
         Assert.False(Shown("CenterAndSetting"));
     }
@@ -101,5 +103,9 @@ public class PauseTests : Play
         Assert.Equal(UIGameMenu.UIGameMenuState.Pause, State);
         Do("click PausaBtn", "wait 2", "apppause true");
         Assert.Equal(UIGameMenu.UIGameMenuState.Pause, State);
+        UIGameMenu.Instance.OnLost();
+        Do("wait 4", "apppause true", "wait 1.5");
+        Assert.Equal(UIGameMenu.UIGameMenuState.Loss, State);
+        Assert.Equal("loca_1", Application.loadedLevelName);
     }
 }

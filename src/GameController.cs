@@ -697,7 +697,7 @@ public class GameController : MonoBehaviour
 
     private void StartSpawnPlayer()
     {
-        curCarPlayer = Instantiate(CarsPlayerPrefab[numMachine - 1], SpawnPlayer.transform.position, SpawnPlayer.transform.localRotation) as GameObject;
+        curCarPlayer = Instantiate(CarsPlayerPrefab[numMachine - 1], SpawnPlayer.transform.position, SpawnPlayer.transform.localRotation);
         InitCamPlayer();
         StartCoroutine(TimeGameMinus());
     }
@@ -708,7 +708,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void RestartSpawnPlayer(MachineParametrs oldPlayer)
     {
-        curCarPlayer = Instantiate(CarsPlayerPrefab[numMachine - 1], SpawnPlayer.transform.position, SpawnPlayer.transform.localRotation) as GameObject;
+        curCarPlayer = Instantiate(CarsPlayerPrefab[numMachine - 1], SpawnPlayer.transform.position, SpawnPlayer.transform.localRotation);
         InitCamPlayer();
         curCarPlayer.GetComponent<MachineParametrs>().countDeaths = oldPlayer.countDeaths;
         curCarPlayer.GetComponent<MachineParametrs>().countWins = oldPlayer.countWins;
@@ -740,7 +740,7 @@ public class GameController : MonoBehaviour
         // Needs at least one bot and as many spawn points and nicknames as battleConfig.countBots.
         do
         {
-            GameObject curCarBot = Instantiate(CarsBotPrefab[UnityEngine.Random.Range(0, CarsBotPrefab.Length)], SpawnBots[countBots].transform.position, SpawnBots[countBots].transform.localRotation) as GameObject;
+            GameObject curCarBot = Instantiate(CarsBotPrefab[UnityEngine.Random.Range(0, CarsBotPrefab.Length)], SpawnBots[countBots].transform.position, SpawnBots[countBots].transform.localRotation);
             curCarBot.GetComponent<MachineParametrs>().nickName = nickNameBots[countBots];
             countBots++;
 

@@ -135,7 +135,7 @@ public class MusicPlayer : MonoBehaviour
 
     void PlayClip(AudioClip clip)
     {
-        GameObject track = (GameObject)Instantiate(TrackPrefab, transform.position, transform.rotation);
+        GameObject track = Instantiate(TrackPrefab, transform.position, transform.rotation);
         track.transform.parent = transform;
         track.name = clip.name;
 

@@ -81,7 +81,7 @@ public class ScorePanel : MonoBehaviour
         }
         else
         {
-            pos = 1 - (((float)1) / ((float)ScoresList.Count) * ((float)idPlayerPos));
+            pos = 1 - 1f / ScoresList.Count * idPlayerPos;
         }
         // Delayed so the layout has the new rows before the scroll position is set.
         Invoke("tt", 0.01f);

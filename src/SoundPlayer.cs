@@ -91,7 +91,7 @@ public class SoundPlayer : MonoBehaviour {
         // AudioSource and CustomAudioSource components.
         if (UserSettings.SoundEnabled && CustomSource)
         {
-            GameObject temp = (GameObject)Instantiate(CustomSource, position, Quaternion.identity);
+            GameObject temp = Instantiate(CustomSource, position, Quaternion.identity);
             AudioSource ss = temp.GetComponent<AudioSource>();
             ss.clip = clip;
             ss.playOnAwake = true;

@@ -80,7 +80,7 @@ public class XMLNode : Hashtable
                 if (obj is ArrayList)
                 {
                     // cast obj to be a XMLNodeList object
-                    nodeList = (XMLNodeList)(obj as ArrayList);
+                    nodeList = (XMLNodeList)obj;
                     // FLAG: mark isList == true
                     isList = true;
                 }
@@ -110,7 +110,7 @@ public class XMLNode : Hashtable
         {
             // return a reference to the node list nodeList
             // (note, node is no longer valid from within the context of the loop)
-            return (XMLNodeList)nodeList;
+            return nodeList;
         }
         // return node
         // (note, node is valid now because isList == false

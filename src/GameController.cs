@@ -280,12 +280,7 @@ public class GameController : MonoBehaviour
         {
             Image img = leaderboardPanel.GetComponent<Image>();
 
-            float r = 1f;
-            float g = 1f;
-            float b = 1f;
-            float a = leaderboardPanel.GetComponent<Image>().color.a;
-
-            img.color = new Color(r, g, b, a + 0.02f);
+            img.color = new Color(1f, 1f, 1f, img.color.a + 0.02f);
 
 
             yield return new WaitForSecondsRealtime(Time.unscaledDeltaTime);

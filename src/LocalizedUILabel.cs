@@ -25,8 +25,7 @@ public class LocalizedUILabel:  Text {
 	string Localize(string source){
 		inited = true;
 		if(Localizator.defaultLanguage == SystemLanguage.Korean){
-			Font rFont = Resources.Load("Fonts/font") as Font;
-			this.font = rFont;
+			this.font = Resources.Load("Fonts/font") as Font;
 		}
 		return Localizator.Localize (source);
 	}

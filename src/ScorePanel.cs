@@ -96,16 +96,14 @@ public class ScorePanel : MonoBehaviour
     /// </summary>
     private void view()
     {
-        Score n = new Score();
-
         for (int i = 0; i < ScoresList.Count; i++)
         {
             Transform cloneTrans = positionPanel[i].transform;
-            n = ScoresList[i];
+            Score score = ScoresList[i];
             cloneTrans.GetChild(4).GetComponent<Text>().text = (i + 1).ToString();
-            cloneTrans.GetChild(5).GetComponent<Text>().text = n.Name;
-            cloneTrans.GetChild(6).GetComponent<Text>().text = n.Kills.ToString();
-            cloneTrans.GetChild(7).GetComponent<Text>().text = n.Deaths.ToString();
+            cloneTrans.GetChild(5).GetComponent<Text>().text = score.Name;
+            cloneTrans.GetChild(6).GetComponent<Text>().text = score.Kills.ToString();
+            cloneTrans.GetChild(7).GetComponent<Text>().text = score.Deaths.ToString();
         }
     }
 

@@ -63,9 +63,6 @@ public class XMLNode : Hashtable
                 // attempt to retrieve the node at the specified index within the node list
                 node = (XMLNode)(nodeList[Int32.Parse(paths[i])]);
 
-                // set the return object to be current node being accessed
-                Object obj = node;
-
                 // FLAG: mark isList == false
                 isList = false;
             }
@@ -88,16 +85,9 @@ public class XMLNode : Hashtable
                 {
                     // otherwise, getObject($path) is the last defined key in the path array
                     // AND is the result requested
-                    // OR path is wrong
-                    if (i != paths.Length - 1)
-                    {
-                        // Reached only when a non-list value appears before the last segment: the
-                        // rest of the path is ignored and that value, or null for a missing key,
-                        // is returned.
-                        string s = string.Empty;
-                        for (int x = 0; x <= i; x++)
-                            s += ">" + paths[x];
-                    }
+                    // OR path is wrong: a non-list value before the last segment ends the walk,
+                    // the rest of the path is ignored and that value, or null for a missing key,
+                    // is returned.
                     // FLAG: return obj
                     return obj;
                 }

@@ -21,9 +21,8 @@ public class XMLNodeList : ArrayList
     /// <returns>The last value of the ArrayList</returns>
     public XMLNode Pop()
     {
-        XMLNode item = null;
         // An empty list gives index -1 here and throws.
-        item = (XMLNode)(this[this.Count - 1]);
+        XMLNode item = (XMLNode)this[this.Count - 1];
         this.RemoveAt(this.Count - 1);
 
         return item;

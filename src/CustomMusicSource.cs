@@ -13,7 +13,7 @@ public class CustomMusicSource : MonoBehaviour
     public bool Wait;
     public float MaxVolume = 1f;
     public float FadeTime = 1.5f;
-    private AudioSource s;
+    private AudioSource source;
     private AudioFader fader;
     private float wait_time;
     private bool stop;
@@ -39,7 +39,7 @@ public class CustomMusicSource : MonoBehaviour
                     fader.enabled = false;
                     Destroy(fader);
                 }
-                s.volume = 0;
+                source.volume = 0;
                 // Wait keeps Update from treating this silent but playing source as finished, and
                 // lets HandleMusicChanged resume it when music is enabled again.
                 Wait = true;
@@ -47,7 +47,7 @@ public class CustomMusicSource : MonoBehaviour
                 
             HandleMusicVolumeChanged();
         }
-        s.Play();
+        source.Play();
     }
 
     void HandleMusicVolumeChanged()
@@ -56,7 +56,7 @@ public class CustomMusicSource : MonoBehaviour
         // fades reach the new level. A waiting (muted) track stays silent until it resumes.
         MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
         if (!Wait)
-            s.volume = MaxVolume;
+            source.volume = MaxVolume;
     }
 
     void OnDestroy()
@@ -78,7 +78,7 @@ public class CustomMusicSource : MonoBehaviour
         {
             if (UIGameMenu.Instance.State == UIGameMenu.UIGameMenuState.Menu)
             {
-				s.volume = MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+				source.volume = MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
                 if (Wait)
                     Resume();
             }
@@ -113,8 +113,8 @@ public class CustomMusicSource : MonoBehaviour
 
     void SetSource()
     {
-        s = GetComponent<AudioSource>();
-        s.clip = Clip;
+        source = GetComponent<AudioSource>();
+        source.clip = Clip;
     }
 
     void SetStartFade()
@@ -125,7 +125,7 @@ public class CustomMusicSource : MonoBehaviour
         }
         else
         {
-            s.volume = MaxVolume;
+            source.volume = MaxVolume;
         }
     }
 
@@ -136,7 +136,7 @@ public class CustomMusicSource : MonoBehaviour
             // The fade-out starts FadeTime seconds before the end, e.g. at 118.5 s for a 120 s
             // clip with FadeTime 1.5. It is only checked while no fader exists, so a running fade
             // is not restarted every frame.
-            if (s.time > Clip.length - (Fade ? FadeTime : 0))
+            if (source.time > Clip.length - (Fade ? FadeTime : 0))
             {
                 SetEndFade();
             }
@@ -144,7 +144,7 @@ public class CustomMusicSource : MonoBehaviour
 
         // Stopped while not waiting means the clip ended or was stopped, so the player is told
         // first and then the object is removed.
-        if (!s.isPlaying && !Wait)
+        if (!source.isPlaying && !Wait)
         {
             if (MusicPlayer.Instance)
             {
@@ -164,12 +164,12 @@ public class CustomMusicSource : MonoBehaviour
     {
         if (Fade)
         {
-            SetFader(s.volume, 0, true);
+            SetFader(source.volume, 0, true);
         }
         else
         {
-            s.volume = 0;
-            s.Stop();
+            source.volume = 0;
+            source.Stop();
         }
     }
 
@@ -183,7 +183,7 @@ public class CustomMusicSource : MonoBehaviour
         {
             if (stop)
             {
-                s.Stop();
+                source.Stop();
             }
             return;
         }
@@ -201,15 +201,15 @@ public class CustomMusicSource : MonoBehaviour
         if (stop) return;
         if (Fade)
         {
-            SetFader(s.volume, 0);
+            SetFader(source.volume, 0);
             // The clip keeps playing silently during the fade-out, so the resume point is the
             // position where that fade ends.
-            wait_time = s.time + FadeTime;
+            wait_time = source.time + FadeTime;
         }
         else
         {
-            s.volume = 0;
-            wait_time = s.time;
+            source.volume = 0;
+            wait_time = source.time;
         }
         Wait = true;
     }
@@ -223,10 +223,10 @@ public class CustomMusicSource : MonoBehaviour
         }
         else
         {
-            s.volume = MaxVolume;
+            source.volume = MaxVolume;
         }
         // The source kept playing while muted, so it is rewound to the pause position.
-        s.time = wait_time;
+        source.time = wait_time;
         Wait = false;
     }
 
@@ -234,8 +234,8 @@ public class CustomMusicSource : MonoBehaviour
     {
         if (stop) return;
         // Unlike Resume, this restores full volume at once with no fade-in.
-        s.volume = MaxVolume;
-        s.time = wait_time;
+        source.volume = MaxVolume;
+        source.time = wait_time;
         Wait = false;
     }
 

@@ -742,12 +742,12 @@ public class GameController : MonoBehaviour
         } while (countBots < battleConfig.countBots);
 
         // Collects every MachineParametrs in the scene, the player's car included.
-        MachineParametrs[] type = FindObjectsOfType<MachineParametrs>();
+        MachineParametrs[] machines = FindObjectsOfType<MachineParametrs>();
 
-        for (int i = 0; i < type.Length; i++)
+        for (int i = 0; i < machines.Length; i++)
         {
-            allMachines.Add(type[i]);
-            leaderboardPanel.GetComponent<ScorePanel>().cars.Add(type[i]);
+            allMachines.Add(machines[i]);
+            leaderboardPanel.GetComponent<ScorePanel>().cars.Add(machines[i]);
         }
 
         for (int i = 0; i < allMachines.Count; i++)

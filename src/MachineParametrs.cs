@@ -87,33 +87,33 @@ public class MachineParametrs : MonoBehaviour
 
 
             
-            // Both barrels of a gun share one colour, so it is rolled once into num and applied to
-            // the pair.
+            // Both barrels of a gun share one colour, so it is rolled once into colorIndex and
+            // applied to the pair.
             if(_weapon.machineGunType == MachineGunType.machinegun_1)
             {
-                int num = Random.Range(0, GameController.Instance.colorForBots.Length);
-                minigunBotMat[0].materials[0].color = GameController.Instance.colorForBots[num];
-                minigunBotMat[1].materials[0].color = GameController.Instance.colorForBots[num];
+                int colorIndex = Random.Range(0, GameController.Instance.colorForBots.Length);
+                minigunBotMat[0].materials[0].color = GameController.Instance.colorForBots[colorIndex];
+                minigunBotMat[1].materials[0].color = GameController.Instance.colorForBots[colorIndex];
             }
             else if (_weapon.machineGunType == MachineGunType.machinegun_2)
             {
-                int num = Random.Range(0, GameController.Instance.colorForBots.Length);
-                minigunBotMat[2].materials[0].color = GameController.Instance.colorForBots[num];
-                minigunBotMat[3].materials[0].color = GameController.Instance.colorForBots[num];
+                int colorIndex = Random.Range(0, GameController.Instance.colorForBots.Length);
+                minigunBotMat[2].materials[0].color = GameController.Instance.colorForBots[colorIndex];
+                minigunBotMat[3].materials[0].color = GameController.Instance.colorForBots[colorIndex];
             }
 
 
             if (_weapon.rocketGunType == RocketGunType.rocketgun_1)
             {
-                int num = Random.Range(0, GameController.Instance.colorForBots.Length);
-                rocketgunBotMat[0].materials[0].color = GameController.Instance.colorForBots[num];
-                rocketgunBotMat[1].materials[0].color = GameController.Instance.colorForBots[num];
+                int colorIndex = Random.Range(0, GameController.Instance.colorForBots.Length);
+                rocketgunBotMat[0].materials[0].color = GameController.Instance.colorForBots[colorIndex];
+                rocketgunBotMat[1].materials[0].color = GameController.Instance.colorForBots[colorIndex];
             }
             else if (_weapon.rocketGunType == RocketGunType.rocketgun_2)
             {
-                int num = Random.Range(0, GameController.Instance.colorForBots.Length);
-                rocketgunBotMat[2].materials[0].color = GameController.Instance.colorForBots[num];
-                rocketgunBotMat[3].materials[0].color = GameController.Instance.colorForBots[num];
+                int colorIndex = Random.Range(0, GameController.Instance.colorForBots.Length);
+                rocketgunBotMat[2].materials[0].color = GameController.Instance.colorForBots[colorIndex];
+                rocketgunBotMat[3].materials[0].color = GameController.Instance.colorForBots[colorIndex];
             }
         }
 

@@ -174,7 +174,7 @@ public class Rocket : MonoBehaviour
             MachineParametrs targetCar = cars[i];
             if (targetCar.gameObject != iGameObject)
             {
-                var parc = iGameObject.GetComponent<MachineParametrs>();
+                var shooter = iGameObject.GetComponent<MachineParametrs>();
                 // Falloff is linear: with a DamageDistance of 5 and a distance of 2, damage is
                 // scaled by (5 − 2)/5 = 0.6.
                 float targetDistance = (transform.localPosition - targetCar.transform.position).magnitude;
@@ -198,7 +198,7 @@ public class Rocket : MonoBehaviour
                     {
                         Damage = damage_3;
                     }
-                    targetCar.Weakening((int)(Damage * ((dDistance - targetDistance) / dDistance)), parc, GameController.Instance.rocketIcon);
+                    targetCar.Weakening((int)(Damage * ((dDistance - targetDistance) / dDistance)), shooter, GameController.Instance.rocketIcon);
                 }
             }
         }

@@ -84,10 +84,10 @@ public class ScorePanel : MonoBehaviour
             pos = 1 - 1f / ScoresList.Count * idPlayerPos;
         }
         // Delayed so the layout has the new rows before the scroll position is set.
-        Invoke("tt", 0.01f);
+        Invoke("ScrollToPlayer", 0.01f);
     }
 
-    private void tt()
+    private void ScrollToPlayer()
     {
         scrollLedearboard.verticalNormalizedPosition = pos;
     }

@@ -358,8 +358,8 @@ public class MachineParametrs : MonoBehaviour
                     param.countWins++;
                     if(param.gameObject.tag == "Player")
                     {
-                        AchievmentController.Instanse.item[1].SetValue(1);
-                        AchievmentController.Instanse.item[3].SetValue(1);
+                        AchievmentController.Instanse.item[(int)EAchievementId.first_victory_1].SetValue(1);
+                        AchievmentController.Instanse.item[(int)EAchievementId.kill_enemy_50].SetValue(1);
                     }
                     
                     countDeaths++;
@@ -390,7 +390,7 @@ public class MachineParametrs : MonoBehaviour
     {
         if(PlayerPrefsHelper.GetInt("Car_" + GameController.Instance.numMachine, 0) == 0)
         {
-            AchievmentController.Instanse.item[0].SetValue(1);
+            AchievmentController.Instanse.item[(int)EAchievementId.drive_cars_4].SetValue(1);
 
             PlayerPrefsHelper.SetInt("Car_" + GameController.Instance.numMachine, 1);
         }
@@ -604,7 +604,7 @@ public class MachineParametrs : MonoBehaviour
             if (gameObject.tag == "Player")
             {
                 GameController.Instance.rocketIndicatorText.text = _weapon.missileStock.ToString();
-                AchievmentController.Instanse.item[4].SetValue(1);
+                AchievmentController.Instanse.item[(int)EAchievementId.shooting_missicles_launched_350].SetValue(1);
             }
         }
         else
@@ -694,7 +694,7 @@ public class MachineParametrs : MonoBehaviour
         }
         if(gameObject.tag == "Player")
         {
-            AchievmentController.Instanse.item[2].SetValue(1);
+            AchievmentController.Instanse.item[(int)EAchievementId.shooting_machinegun_5000].SetValue(1);
         }
     }
     #endregion

@@ -122,9 +122,9 @@ public class RulesTests : Play
     {
         AchievmentController achievements = new GameObject("Achievements").AddComponent<AchievmentController>();
         Assert.Equal(5, achievements.item.Length);
-        achievements.item[0].SetValue(3);
-        achievements.item[0].SetValue(3);
-        achievements.item[1].SetValue(1);
+        achievements.item[(int)EAchievementId.drive_cars_4].SetValue(3);
+        achievements.item[(int)EAchievementId.drive_cars_4].SetValue(3);
+        achievements.item[(int)EAchievementId.first_victory_1].SetValue(1);
         Assert.Equal(4, PlayerPrefs.GetInt("drive_cars_4"));
         Assert.Equal(1, PlayerPrefs.GetInt("first_victory_1"));
     }

@@ -54,6 +54,11 @@ public class MachineParametrs : MonoBehaviour
             // A respawn makes a new player car, so the destroyed car's listener is cleared first.
             rocketBtn.onClick.RemoveAllListeners();
             rocketBtn.onClick.AddListener(ShootRocket);
+            // The death hid the old car and ended its refill, so a part-filled button goes on here.
+            if (rocketFill.fillAmount < 1)
+            {
+                StartCoroutine(RocketBtnFillPlus());
+            }
 
             
             _armor.InitPlayer();

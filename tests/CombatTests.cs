@@ -225,6 +225,7 @@ public class CombatTests : Play
         Calm();
         MachineParametrs old = Game.playerParam;
         old.countWins = 2;
+        Do("click RocketBtn");
         old.Weakening(1000, Bots[0], Game.bulletIcon);
         Do("wait 0.6");
         Assert.False(old.gameObject.activeSelf);
@@ -237,8 +238,10 @@ public class CombatTests : Play
         Assert.Equal(new[] { 2, 1 }, new[] { Game.playerParam.countWins, Game.playerParam.countDeaths });
         Assert.Contains(Game.playerParam, Game.allMachines);
         Assert.Equal(4, Game.allMachines.Count);
-        Do("click RocketBtn");
-        Assert.Equal(1, PlayerPrefs.GetInt("shooting_missicles_launched_350"));
+        Do("wait 1.8", "mouse 1 down", "wait 0.1", "mouse 1 up");
+        Assert.Equal("4", Text("RocketCount"));
+        Do("wait 1.8", "click RocketBtn");
+        Assert.Equal(3, PlayerPrefs.GetInt("shooting_missicles_launched_350"));
         Assert.Empty(Log);
     }
 }
